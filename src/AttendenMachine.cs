@@ -216,8 +216,8 @@ namespace BioMetrixCore
             UniversalStatic.ValidateInteger(this.tbxMachineNumber);
         }
         /// <summary>
-        /// Callback handed to ZkemClient. Only "Disconnected" is handled, and it resets the buttons
-        /// directly. _isDeviceConnected and _flag are not changed here.
+        /// Callback handed to ZkemClient. Only "Disconnected" is handled: it resets the buttons and the
+        /// state as a disconnect does, without calling Disconnect on a link that is already gone.
         /// </summary>
         private void RaiseDeviceEvent(object sender, string actionType)
         {
@@ -233,6 +233,8 @@ namespace BioMetrixCore
                         this.DisplayEmpty();
                         btnConnectMachine.Text = "Kết nối";
                         ToggleControls(false);
+                        _isDeviceConnected = false;
+                        _flag = true;
                         break;
                     }
             }
@@ -350,7 +352,7 @@ namespace BioMetrixCore
 
                 objZkeeper = new ZkemClient(RaiseDeviceEvent);
                 // Assigning the result runs the setter. A failed connect therefore goes through
-                // the false branch, which calls Disconnect and resets the UI.
+                // the false branch, which calls Disconnect and resets the UI, then shows the error.
                 IsDeviceConnected = objZkeeper.Connect_Net(MachineIp, portNumber);
                 if (IsDeviceConnected)
                 {
@@ -359,6 +361,8 @@ namespace BioMetrixCore
                     string deviceInfo = manipulator.FetchDeviceInfo(objZkeeper, int.Parse(tbxMachineNumber.Text.Trim()));
                     lblDeviceInfo.Text = deviceInfo;
                 }
+                else
+                    throw new Exception("Lỗi kết nối đến MCC !");
             }
             catch (Exception ex)
             {
@@ -924,6 +928,8 @@ namespace BioMetrixCore
             // 
             // dataGridView
             // 
+            // No new-row line from the start: Mono's grid cannot size columns around it when rebinding.
+            this.dataGridView.AllowUserToAddRows = false;
             this.dataGridView.ColumnHeadersHeightSizeMode = DataGridViewColumnHeadersHeightSizeMode.AutoSize;
             this.dataGridView.Dock = DockStyle.Fill;
             this.dataGridView.Location = new Point(3, 17);
@@ -979,6 +985,7 @@ namespace BioMetrixCore
             this.tbxPort.Size = new Size(344, 21);
             this.tbxPort.TabIndex = 3;
             this.tbxPort.Text = "4370";
+            this.tbxPort.TextChanged += new EventHandler(this.tbxPort_TextChanged);
             // 
             // tbxDeviceIP
             // 

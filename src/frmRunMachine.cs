@@ -68,14 +68,6 @@ namespace BioMetrixCore
                                     GhiLog(string.Format("Lỗi kết nối port MachineID: {0}, IP: {1}, port:{2} ", rows[i]["MACHINEID"].ToString(), ip, port));
                                 }
 
-                                // When the trimmed address validates, ip is read again from
-                                // IPADDRESS2, which replaces an address taken from IPADDRESS with
-                                // the empty second column.
-                                bool isValidIpA = UniversalStatic.ValidateIP(ip.Trim());
-                                if (isValidIpA)
-                                {
-                                    ip = rows[i]["IPADDRESS2"].ToString();
-                                }
                                 objZkeeper = new ZkemClient(RaiseDeviceEvent);
                                 bool isDeviceConnected = objZkeeper.Connect_Net(ip, portNumber);
                                 if (isDeviceConnected)

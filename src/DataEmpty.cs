@@ -1,0 +1,19 @@
+using System.Drawing;
+using System.Windows.Forms;
+
+namespace BioMetrixCore
+{
+    /// <summary>
+    /// Placeholder laid in an empty grid.
+    /// </summary>
+    public class DataEmpty : Label
+    {
+        public DataEmpty()
+        {
+            this.Text = "Không có dữ liệu";
+            this.Dock = DockStyle.Fill;
+            this.TextAlign = ContentAlignment.MiddleCenter;
+            this.ForeColor = Color.Gray;
+        }
+    }
+}
