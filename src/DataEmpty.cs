@@ -11,8 +11,7 @@ namespace BioMetrixCore
         public DataEmpty()
         {
             this.Text = "Không có dữ liệu";
-            this.Dock = DockStyle.Fill;
-            this.TextAlign = ContentAlignment.MiddleCenter;
+            this.AutoSize = true;
             this.ForeColor = Color.Gray;
         }
     }

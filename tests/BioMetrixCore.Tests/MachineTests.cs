@@ -78,25 +78,18 @@ namespace BioMetrixCore.Tests
         public void ConnectFailuresEndInRed()
         {
             Clock("127.0.0.11");
-            Connect("127.0.0.11");
-            Assert.Equal("Lỗi kết nối đến MCC !", Status.Text);
-
-            Type("tbxPort", "4371");
-            Connect("127.0.0.111");
-            Assert.Equal("Lỗi kết nối đến MCC !", Status.Text);
-            Assert.True(StatusIsRed);
-
-            Type("tbxPort", "");
-            Connect("127.0.0.111");
-            Assert.Equal("Lỗi kết nối đến MCC !", Status.Text);
-
-            Type("tbxPort", "4370");
-            Connect("127.0.0.113");
-            Assert.Equal("Lỗi kết nối đến MCC !", Status.Text);
-            Assert.True(StatusIsRed);
-            Assert.False(Connected);
+            // An IP in no IPADDRESS2, a wrong port, no port, and a row whose clock has no file.
+            foreach (var attempt in new[] { new { Ip = "127.0.0.11", Port = "4370" }, new { Ip = "127.0.0.111", Port = "4371" },
+                                            new { Ip = "127.0.0.111", Port = "" }, new { Ip = "127.0.0.113", Port = "4370" } })
+            {
+                Type("tbxPort", attempt.Port);
+                Connect(attempt.Ip);
+                Assert.Equal("Lỗi kết nối đến MCC !", Status.Text);
+                Assert.True(StatusIsRed);
+                Assert.False(Connected);
+            }
         }
-    
+
         [Fact]
         public void DatabaseErrorsReachTheCallerAsTheServiceExpects()
         {
