@@ -111,6 +111,7 @@ namespace SqlServerStandIn
                                                : Encoding.Unicode.GetString(r.ReadBytes(nameLength * 2));
             r.ReadUInt16();
             var values = new List<KeyValuePair<string, object>>();
+            string error = null;
             try
             {
                 while (r.BaseStream.Position < r.BaseStream.Length)
@@ -122,13 +123,13 @@ namespace SqlServerStandIn
             }
             catch (NotSupportedException e)
             {
-                proc = e.Message;
+                error = "Unsupported " + e.Message + ".";
             }
             bool ok = false;
-            if (proc == "sp_executesql" && values.Count > 0)
+            if (error == null && proc == "sp_executesql" && values.Count > 0)
                 ok = Execute(db, w, (string)values[0].Value, values.Skip(2), 0xFF);
             else
-                Error(w, "Could not find stored procedure '" + proc + "'.");
+                Error(w, error ?? "Could not find stored procedure '" + proc + "'.");
             w.Write((byte)0x79);
             w.Write(0);
             Done(w, 0xFE, (ushort)(ok ? 0 : 2), 0);
