@@ -413,7 +413,7 @@ namespace BioMetrixCore
                                 countWriteData++;
                             }
                         }
-                        MessageBox.Show("Thêm mới thành công!");
+                        MessageBox.Show(countWriteData > 0 ? "Thêm mới thành công!" : "Thêm mới thất bại !");
                     }
                     else
                     {
@@ -462,7 +462,7 @@ namespace BioMetrixCore
                                 countWriteData++;
                             }
                         }
-                        MessageBox.Show("Thêm mới thành công!");
+                        MessageBox.Show(countWriteData > 0 ? "Thêm mới thành công!" : "Thêm mới thất bại !");
                     }
                     else
                     {
@@ -511,7 +511,7 @@ namespace BioMetrixCore
                                 countWriteData++;
                             }
                         }
-                        MessageBox.Show("Thêm mới thành công!");
+                        MessageBox.Show(countWriteData > 0 ? "Thêm mới thành công!" : "Thêm mới thất bại !");
                     }
                     else
                     {
@@ -541,14 +541,16 @@ namespace BioMetrixCore
                 int IsDeleteSuccess = 0;
 
                 var userList = this.manipulator.GetUser(objZkeeper, int.Parse(tbxMachineNumber.Text.Trim()), txtMSNV.Text.Trim(), null, null, 0, true);
-                if (userList != null || userList.Count > 0)
+                if (userList != null)
                 {
                     bool deleteInfo = false;
+                    int deletedBefore;
                     // Each pass deletes at most one entry, then reloads the list. This way the
                     // loop never iterates a list that the device has already changed, and it
-                    // repeats until the device reports none left.
+                    // repeats until the device reports none left or refuses every entry in a pass.
                     do
                     {
+                        deletedBefore = IsDeleteSuccess;
                         foreach (UserInfo user in userList)
                         {
                             bool IsUserInfoDeleted = this.manipulator.DelUser(
@@ -559,9 +561,10 @@ namespace BioMetrixCore
                                 break;
                             }
                         }
-                        // deleteInfo reflects only whether the latest pass deleted something,
-                        // since IsDeleteSuccess counts across passes.
-                        if (IsDeleteSuccess > 0)
+                        // deleteInfo reflects only whether the latest pass deleted something:
+                        // IsDeleteSuccess counts across passes, so it is compared with its value
+                        // at the start of the pass.
+                        if (IsDeleteSuccess > deletedBefore)
                         {
                             BindToGridView(new DataTable());
                             deleteInfo = true;
@@ -571,7 +574,7 @@ namespace BioMetrixCore
 
                         userList = this.manipulator.GetUser(objZkeeper, int.Parse(tbxMachineNumber.Text.Trim()), txtMSNV.Text.Trim(), null, null, 0, true);
                     }
-                    while (userList != null && userList.Count > 0);
+                    while (deleteInfo && userList != null && userList.Count > 0);
                     if (deleteInfo)
                         MessageBox.Show("Xóa vân tay người dùng trên MCC thành công !");
                     else
@@ -659,8 +662,8 @@ namespace BioMetrixCore
                                 maNVTuDong += info.IndRegID.ToString();
                         }
                         // A punch already found by CheckData is skipped. Only misses are inserted
-                        // and counted, so count can be lower than total. For example, 120 logs
-                        // with 100 already stored reports 20/120.
+                        // and counted, and a failed insert is not counted, so count can be lower
+                        // than total. For example, 120 logs with 100 already stored reports 20/120.
                         var dt_CheckData = runTimerService.CheckData(info.MachineNumber, info.IndRegID, info.RawDate, ipAddress, maNVTuDong);
 
                         if (dt_CheckData != null && dt_CheckData.Rows.Count > 0)
@@ -672,7 +675,8 @@ namespace BioMetrixCore
                             // The insert time is the local clock at upload, separate from the
                             // punch time in RawDate.
                             bool isSuccess = runTimerService.InsertLog(info.MachineNumber, info.IndRegID, info.RawDate, ipAddress, maNVTuDong, DateTime.Now);
-                            count++;
+                            if (isSuccess)
+                                count++;
                             this.ShowStatusBar("Đã thêm mới  " + count.ToString() + "/" + total.ToString() + " dữ liệu chấm công !", true);
                         }
 
@@ -761,6 +765,7 @@ namespace BioMetrixCore
                 frmRunMachine frm = new frmRunMachine();
                 frm.ShowDialog();
                 frm.Hide();
+                frm.Dispose();
             }
             catch (Exception ex)
             {
@@ -839,10 +844,12 @@ namespace BioMetrixCore
         #endregion
 
         /// <summary>
-        /// Only designer components are disposed here; objZkeeper is not touched.
+        /// Disposes the designer components and ends a link that is still open.
         /// </summary>
         protected override void Dispose(bool disposing)
         {
+            if (disposing && _isDeviceConnected)
+                objZkeeper.Disconnect();
             if (disposing && components != null)
             {
                 components.Dispose();

@@ -20,6 +20,7 @@ namespace BioMetrixCore
         private DeviceManipulator manipulator = new DeviceManipulator();
         private static bool exitFlag = false;
         private static int alarmCounter = 1;
+        private DateTime lastTick = DateTime.Now;
         private HRDRunTimerMachineService runTimerService = new HRDRunTimerMachineService();
 
         public frmRunMachine()
@@ -114,20 +115,21 @@ namespace BioMetrixCore
                                             else
                                             {
                                                 var newEntry = runTimerService.InsertLog(element.MachineNumber, element.IndRegID, element.RawDate, ip, x.Trim(), DateTime.Now);
-                                                dongdathem++;
+                                                if (newEntry)
+                                                    dongdathem++;
                                             }
 
                                         }
-                                        // Disconnect is reached only when records were found.
-                                        // Other paths leave objZkeeper to be replaced by a new
-                                        // client on the next machine.
+                                        // Every path that connected disconnects before the next
+                                        // machine gets a new client.
                                         objZkeeper.Disconnect();
                                         // The log line records how many of the filtered records
-                                        // were new, e.g. 12/340.
+                                        // were new and stored, e.g. 12/340.
                                         GhiLog(string.Format("Kết nối IP: {0}, MachineID: {1} Đã hoàn thành thêm mới " + dongdathem.ToString() + "/" + tongsodong.ToString()+" dữ liệu chấm công !", ip, rows[i]["MACHINEID"].ToString()));
                                     }
                                     else
                                     {
+                                        objZkeeper.Disconnect();
                                         SetLabel(line1, "Không tìm thấy dữ liệu chấm công !");
                                         GhiLog(string.Format("IP:{0}, MachineID: {1} Không tìm thấy dữ liệu chấm công !", ip, rows[i]["MACHINEID"].ToString()));
                                     }
@@ -135,9 +137,11 @@ namespace BioMetrixCore
                                 }
                             }
                         }
-                        catch (Exception)
+                        catch (Exception ex)
                         {
-                            GhiLog(string.Format("IP:{0}, MachineID: {1} Không tìm thấy dữ liệu chấm công !", ip, rows[i]["MACHINEID"].ToString()));
+                            if (objZkeeper != null)
+                                objZkeeper.Disconnect();
+                            GhiLog(string.Format("IP:{0}, MachineID: {1} Lỗi xử lý! {2}", ip, rows[i]["MACHINEID"].ToString(), ex.Message));
                         }
                     }
                     SetLabel(line1, "Đã hoàn thành chạy dữ liệu chấm công");
@@ -222,10 +226,12 @@ namespace BioMetrixCore
             DateTime mocthuhai = DateTime.Parse(DateTime.Now.ToString("yyyy-MM-dd 16:00:00"));
             DateTime mocthuba = DateTime.Parse(DateTime.Now.ToString("yyyy-MM-dd 23:00:00"));
 
-            // Each slot is one minute wide and the timer ticks every 60 seconds, so a run starts
-            // only if a tick lands inside 09:00, 16:00 or 23:00. DownloadData runs on the UI
-            // thread, so a long run holds the form until it returns.
-            if ((chon >= mocthunhat && chon < mocthunhat.AddMinutes(1)) || (chon >= mocthuhai && chon < mocthuhai.AddMinutes(1)) || (chon >= mocthuba && chon < mocthuba.AddMinutes(1)))
+            // A run starts on the first tick at or after 09:00, 16:00 or 23:00 (the previous tick
+            // came before it), so a tick that drifts past the minute still starts it. DownloadData
+            // runs on the UI thread, so a long run holds the form until it returns.
+            DateTime truoc = lastTick;
+            lastTick = chon;
+            if ((chon >= mocthunhat && truoc < mocthunhat) || (chon >= mocthuhai && truoc < mocthuhai) || (chon >= mocthuba && truoc < mocthuba))
             {
                 // The form is brought back from minimised, so progress stays visible while the
                 // download runs.

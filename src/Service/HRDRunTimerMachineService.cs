@@ -75,7 +75,7 @@ namespace BioMetrixCore.Service
                 {
                     return true;
                 }
-                return true;
+                return false;
             }
             catch (Exception e)
             {
@@ -221,7 +221,7 @@ namespace BioMetrixCore.Service
 			                                                    WHERE	MACHINEID = {0}
 			                                                    AND		EMPCODE = @EMPCODE
 		                                                    ) OLD
-			                                                    ON	OLD.EMPCODE	= FIN.EMPCODE
+			                                                    ON	OLD.EMPCODE	= EMP.EMPCODE
 		                                                    LEFT JOIN (
 			                                                    SELECT	@EMPCODE EMPCODE,
 					                                                    ISNULL(MAX(EMPIDINMACHINE), 0) + 1 NID

@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Windows.Forms;
+using BioMetrixCore.Service;
 using Xunit;
 
 namespace BioMetrixCore.Tests
@@ -55,7 +56,7 @@ namespace BioMetrixCore.Tests
         [Fact]
         public void AddWritesTheDatabaseFingerprintsWithEachButtonsPrivilege()
         {
-            Sql("INSERT INTO HRDEMPLOYEE (EMPCODE) VALUES (@p0), (@p1)", "DWG0042", "DWG0043");
+            Sql("INSERT INTO HRDEMPLOYEE (EMPCODE) VALUES (@p0), (@p1), (@p2)", "DWG0042", "DWG0043", "DWG0050");
             Sql("INSERT INTO HRDEMPFINGERPRINT VALUES (@p0, 2, 'DB-2'), (@p0, 5, 'DB-5'), (@p1, 1, 'OTHER')", "DWG0042", "DWG0043");
             Type("txtMSNV", "42");
             Click("btnDeleteID");
@@ -70,9 +71,16 @@ namespace BioMetrixCore.Tests
                 Assert.Equal("Đã tồn tại user trong máy châm công này. Vui lòng xóa user trước khi thêm!", Messages.Last());
                 Click("btnDeleteID");
             }
+            Type("txtMSNV", "44");
+            Click("btnAdd");
+            Assert.Equal("Thêm mới thất bại !", Messages.Last());
             Type("txtMSNV", "");
             Click("btnAdd");
             Assert.Equal("Vui lòng nhập mã số nhân viên !", Messages.Last());
+
+            // An employee already on the machine keeps that ID, even with no fingerprints stored.
+            Sql("INSERT INTO HRDEMPTIMERMACHINE VALUES (1, @p0, 5), (1, @p1, 9)", "DWG0050", "DWG0043");
+            Assert.Equal("5", new HRDRunTimerMachineService().SaveFingerIntoMachine(1, "DWG0050", 0).Rows[0]["ID"].ToString());
         }
 
         [Fact]
@@ -99,6 +107,11 @@ namespace BioMetrixCore.Tests
         [Fact]
         public void UploadStoresEachPunchOnce()
         {
+            Sql("ALTER TABLE HRDEmpRawTimer RENAME TO HRDEmpRawTimerGone");
+            Click("btnUploadRawDate");
+            Sql("ALTER TABLE HRDEmpRawTimerGone RENAME TO HRDEmpRawTimer");
+            Assert.Equal("Đã hoàn thành thêm mới  0/3 dữ liệu chấm công !", Status.Text);
+
             Click("btnUploadRawDate");
             Assert.Equal("Đã hoàn thành thêm mới  3/3 dữ liệu chấm công !", Status.Text);
             Click("btnUploadRawDate");

@@ -33,6 +33,9 @@ namespace BioMetrixCore.Tests
                     form.Show();
                     Assert.True(Get<Timer>("myTimer", form).Enabled);
                     MethodInfo download = typeof(frmRunMachine).GetMethod("DownloadData", BindingFlags.NonPublic | BindingFlags.Instance);
+                    Sql("ALTER TABLE HRDEmpRawTimer RENAME TO HRDEmpRawTimerGone");
+                    download.Invoke(form, null);
+                    Sql("ALTER TABLE HRDEmpRawTimerGone RENAME TO HRDEmpRawTimer");
                     download.Invoke(form, null);
                     download.Invoke(form, null);
                 }
@@ -47,12 +50,13 @@ namespace BioMetrixCore.Tests
                 stored.Cast<System.Data.DataRow>().Select(r => string.Join("|", r.ItemArray)));
 
             string[] log = File.ReadAllLines(Path.Combine(ClockDir, "LogData\\", "GhiLog_" + DateTime.Now.ToString("yyyyMMdd") + ".txt"));
-            Assert.Equal(8, log.Length);
-            Assert.StartsWith("Bắt đầu lúc: ", log[0]);
-            Assert.Equal("Kết nối IP: 127.0.0.111, MachineID: 1 Đã hoàn thành thêm mới 1/1 dữ liệu chấm công !", log[1]);
-            Assert.Equal("Kết nối IP: 127.0.0.12, MachineID: 2 Đã hoàn thành thêm mới 2/2 dữ liệu chấm công !", log[2]);
-            Assert.StartsWith("Hoàn thành lúc: ", log[3]);
-            Assert.Equal("Kết nối IP: 127.0.0.12, MachineID: 2 Đã hoàn thành thêm mới 0/2 dữ liệu chấm công !", log[6]);
+            Assert.Equal(12, log.Length);
+            Assert.Equal("Kết nối IP: 127.0.0.111, MachineID: 1 Đã hoàn thành thêm mới 0/1 dữ liệu chấm công !", log[1]);
+            Assert.StartsWith("Bắt đầu lúc: ", log[4]);
+            Assert.Equal("Kết nối IP: 127.0.0.111, MachineID: 1 Đã hoàn thành thêm mới 1/1 dữ liệu chấm công !", log[5]);
+            Assert.Equal("Kết nối IP: 127.0.0.12, MachineID: 2 Đã hoàn thành thêm mới 2/2 dữ liệu chấm công !", log[6]);
+            Assert.StartsWith("Hoàn thành lúc: ", log[7]);
+            Assert.Equal("Kết nối IP: 127.0.0.12, MachineID: 2 Đã hoàn thành thêm mới 0/2 dữ liệu chấm công !", log[10]);
         }
     }
 }
