@@ -95,26 +95,26 @@ namespace BioMetrixCore
                                             // gives DWG0007 and 123 gives DWG0123. IDs of 1000 or
                                             // more are appended unpadded, and an ID of zero or
                                             // below leaves just "DWG".
-                                            string x = "DWG";
+                                            string maNVTuDong = "DWG";
                                             if (element.IndRegID > 0)
                                             {
-                                                if (element.IndRegID < 10) x += "000" + element.IndRegID.ToString();
-                                                else if (element.IndRegID < 100) x += "00" + element.IndRegID.ToString();
-                                                else if (element.IndRegID < 1000) x += "0" + element.IndRegID.ToString();
-                                                else x += element.IndRegID.ToString();
+                                                if (element.IndRegID < 10) maNVTuDong += "000" + element.IndRegID.ToString();
+                                                else if (element.IndRegID < 100) maNVTuDong += "00" + element.IndRegID.ToString();
+                                                else if (element.IndRegID < 1000) maNVTuDong += "0" + element.IndRegID.ToString();
+                                                else maNVTuDong += element.IndRegID.ToString();
                                             }
                                             // A record is inserted only when CheckData returns no
                                             // rows for the same machine number, ID, raw date, IP
                                             // and code, so rerunning over the same 30 days adds no
                                             // duplicates.
-                                            DataTable dtCheckData = runTimerService.CheckData(element.MachineNumber, element.IndRegID, element.RawDate, ip, x.Trim());
+                                            DataTable dtCheckData = runTimerService.CheckData(element.MachineNumber, element.IndRegID, element.RawDate, ip, maNVTuDong.Trim());
                                             if (dtCheckData != null && dtCheckData.Rows.Count > 0)
                                             {
 
                                             }
                                             else
                                             {
-                                                var newEntry = runTimerService.InsertLog(element.MachineNumber, element.IndRegID, element.RawDate, ip, x.Trim(), DateTime.Now);
+                                                var newEntry = runTimerService.InsertLog(element.MachineNumber, element.IndRegID, element.RawDate, ip, maNVTuDong.Trim(), DateTime.Now);
                                                 if (newEntry)
                                                     dongdathem++;
                                             }
