@@ -44,11 +44,11 @@ namespace BioMetrixCore
         private Label label7;
 
         /// <summary>
-        /// _flag is true only while disconnected. Grid row selection copies machine details into
-        /// the connection fields only while it is set.
+        /// _copySelectedMachine is true only while disconnected. Grid row selection copies machine
+        /// details into the connection fields only while it is set.
         /// </summary>
         private bool _isDeviceConnected = false;
-        private bool _flag = true;
+        private bool _copySelectedMachine = true;
         private DeviceManipulator manipulator = new DeviceManipulator();
         private HRDRunTimerMachineService runTimerService = new HRDRunTimerMachineService();
         private Label lbTimer;
@@ -86,7 +86,7 @@ namespace BioMetrixCore
                     ShowStatusBar("Đã kết nối đến máy chấm công !", true);
                     btnConnectMachine.Text = "Hủy kết nối";
                     ToggleControls(true);
-                    _flag = false;
+                    _copySelectedMachine = false;
                 }
                 else
                 {
@@ -94,7 +94,7 @@ namespace BioMetrixCore
                     this.objZkeeper.Disconnect();
                     btnConnectMachine.Text = "Kết nối";
                     ToggleControls(false);
-                    _flag = true;
+                    _copySelectedMachine = true;
                 }
             }
         }
@@ -234,7 +234,7 @@ namespace BioMetrixCore
                         btnConnectMachine.Text = "Kết nối";
                         ToggleControls(false);
                         _isDeviceConnected = false;
-                        _flag = true;
+                        _copySelectedMachine = true;
                         break;
                     }
             }
@@ -722,7 +722,7 @@ namespace BioMetrixCore
         {
             // Once connected, selecting rows must not change the target fields, which are locked
             // anyway.
-            if (!_flag) return;
+            if (!_copySelectedMachine) return;
             if (dataGridView.SelectedRows.Count > 0)
             {
 
