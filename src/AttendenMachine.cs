@@ -103,7 +103,7 @@ namespace BioMetrixCore
         /// Machine records are loaded once on the first connect and reused afterwards. Later
         /// changes to the records are not seen until the form is reopened.
         /// </summary>
-        private DataTable dt = null;
+        private DataTable dtMachine = null;
         public AttendenMachine()
         {
             InitializeComponent();
@@ -310,20 +310,20 @@ namespace BioMetrixCore
                 // Typed text that is a valid IP is matched against IPADDRESS2, and the connection
                 // then uses IPADDRESS from the same row. The first row with a non-empty IPADDRESS
                 // wins. Text that is not an IP is used directly as the host.
-                if (dt == null)
+                if (dtMachine == null)
                 {
-                    dt = runTimerService.SearchMachine("", "", "", 1);
+                    dtMachine = runTimerService.SearchMachine("", "", "", 1);
                 }
-                if (dt != null)
+                if (dtMachine != null)
                 {
                     if (isIp)
                     {
-                        for (int i = 0; i < dt.Rows.Count; i++)
+                        for (int i = 0; i < dtMachine.Rows.Count; i++)
                         {
-                            string ip_Value = dt.Rows[i]["IPADDRESS2"].ToString();
+                            string ip_Value = dtMachine.Rows[i]["IPADDRESS2"].ToString();
                             if (!string.IsNullOrEmpty(ip_Value) && ip_Value == txtMachineIp)
                             {
-                                MachineIp = dt.Rows[i]["IPADDRESS"].ToString();
+                                MachineIp = dtMachine.Rows[i]["IPADDRESS"].ToString();
                                 if (!string.IsNullOrEmpty(MachineIp))
                                 {
                                     break;
