@@ -726,13 +726,12 @@ namespace BioMetrixCore
             if (dataGridView.SelectedRows.Count > 0)
             {
 
-                string tbxTenMay = this.dataGridView.SelectedRows[0].Cells[3].FormattedValue.ToString();
-                if (string.IsNullOrEmpty(tbxTenMay))
-                    tbxTenMay = this.dataGridView.SelectedRows[0].Cells[2].FormattedValue.ToString();
-                tbxDeviceIP.Text = tbxTenMay.Trim();
+                string deviceIP = this.dataGridView.SelectedRows[0].Cells[3].FormattedValue.ToString();
+                if (string.IsNullOrEmpty(deviceIP))
+                    deviceIP = this.dataGridView.SelectedRows[0].Cells[2].FormattedValue.ToString();
+                tbxDeviceIP.Text = deviceIP.Trim();
 
-                string tbxMayChamCong = this.dataGridView.SelectedRows[0].Cells[0].FormattedValue.ToString();
-                tbxMachineNumber.Text = tbxMayChamCong;
+                tbxMachineNumber.Text = this.dataGridView.SelectedRows[0].Cells[0].FormattedValue.ToString();
             }
         }
 
