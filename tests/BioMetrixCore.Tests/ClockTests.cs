@@ -8,7 +8,7 @@ using Xunit;
 namespace BioMetrixCore.Tests
 {
     /// <summary>
-    /// Jobs 5 to 13: the device buttons on a connected clock (the clock stand-in's file at IPADDRESS).
+    /// The device buttons on a connected clock (the clock stand-in's file at IPADDRESS).
     /// </summary>
     public class ClockTests : Harness
     {

@@ -6,7 +6,7 @@ using Xunit;
 namespace BioMetrixCore.Tests
 {
     /// <summary>
-    /// Jobs 1 to 4: finding machines in the database, picking one, the numeric boxes and connecting.
+    /// Finding machines in the database, picking one, the numeric boxes and connecting.
     /// </summary>
     public class MachineTests : Harness
     {

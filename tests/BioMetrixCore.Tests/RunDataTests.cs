@@ -8,7 +8,7 @@ using Xunit;
 namespace BioMetrixCore.Tests
 {
     /// <summary>
-    /// Job 14: "Chạy dữ liệu" downloads the last 30 days of every active machine's punches.
+    /// "Chạy dữ liệu" downloads the last 30 days of every active machine's punches.
     /// </summary>
     public class RunDataTests : Harness
     {
